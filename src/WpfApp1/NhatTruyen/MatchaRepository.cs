@@ -31,8 +31,7 @@ namespace WpfApp1.NhatTruyen
             core.Creator = "fb.me/RendaNia";
             core.Description = "RendaNia";
             core.Identifier = "RendaNia";
-            // The title reads "NHK News" even though this document is built from Matcha articles.
-            core.Title = "NHK News " + DateTime.Now.ToString("yyyyMMdd");
+            core.Title = "Matcha News " + DateTime.Now.ToString("yyyyMMdd");
             string content = w.DownloadString(url);
             var rex = new Regex(pattern, RegexOptions.IgnoreCase);
             var matches = rex.Matches(content);
@@ -69,10 +68,9 @@ namespace WpfApp1.NhatTruyen
                                         nd.IsBold = true;
                                     break;
                                 case "div":
-                                    // The XPath begins with "//", so it searches the whole page
-                                    // and not only this node; every div picks up the same first
-                                    // image block.
-                                    var getimg = node.SelectSingleNode("//div[@class='medium-insert-images medium-insert-images-wide']");
+                                    // Only this div and the ones inside it are searched, so each
+                                    // div gives its own image block.
+                                    var getimg = node.SelectSingleNode("descendant-or-self::div[@class='medium-insert-images medium-insert-images-wide']");
                                     if (!string.IsNullOrEmpty(getimg?.InnerHtml))
                                     {
                                         var plinkimg = "data-src=\"(?<link>.+?)\"";

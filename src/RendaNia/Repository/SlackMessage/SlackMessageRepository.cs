@@ -1,5 +1,3 @@
-using Dropbox.Api;
-using Dropbox.Api.Files;
 using HtmlAgilityPack;
 using Microsoft.Win32;
 using RaltaVia.Common;
@@ -30,31 +28,31 @@ namespace RendaNia.Repository.SlackMessage
         /// <summary>
         /// Pairs of chat user ID and display name, used to replace IDs in the sender and text.
         /// </summary>
-        List<ItemBox> lstUser;
+        List<Item> lstUser;
         public SlackMessageRepository()
         {
-            lstUser = new List<ItemBox>();
-            lstUser.Add(new ItemBox()
+            lstUser = new List<Item>();
+            lstUser.Add(new Item()
             {
                 key = "UCQ59T78S",
                 value = "Mai Tran"
             });
-            lstUser.Add(new ItemBox()
+            lstUser.Add(new Item()
             {
                 key = "U5BQTHTM0",
                 value = "Kimura"
             });
-            lstUser.Add(new ItemBox()
+            lstUser.Add(new Item()
             {
                 key = "USA1H9TNZ",
                 value = "Tanaka"
             });
-            lstUser.Add(new ItemBox()
+            lstUser.Add(new Item()
             {
                 key = "UCM6D9XD0",
                 value = "Ogawa"
             });
-            lstUser.Add(new ItemBox()
+            lstUser.Add(new Item()
             {
                 key = "UFAKY6K7F",
                 value = "MoriyaKenji"
