@@ -63,7 +63,8 @@ namespace WpfApp1.NhatTruyen
                 var images = chapter.DocumentNode.SelectNodes("//div[@class='page-chapter']/img") ?? Enumerable.Empty<HtmlNode>();
                 foreach (var img in images)
                 {
-                    // Pages are loaded lazily: the real address is in data-original when the page sets it.
+                    // Pages are loaded lazily: the real address is in data-original when the page
+                    // sets it.
                     string src = img.GetAttributeValue("data-original", img.GetAttributeValue("src", string.Empty)).Trim();
                     if (src.StartsWith("//"))
                     {
