@@ -57,15 +57,24 @@ namespace RendaNia
                 }));
             
             NhatTruyenRepository ntr = new NhatTruyenRepository();
-            // The controls are passed in, so any UI updates made during the download must be
-            // marshalled by the repository itself.
-            ntr.DownloadManga(url, path, bookName, prgbar, txtChap, lblStatus, drdSite, selected);
+            // A failed download shows its error in place of the finished text.
+            string done = "Đã tải truyện xong";
+            try
+            {
+                // The controls are passed in, so any UI updates made during the download must be
+                // marshalled by the repository itself.
+                ntr.DownloadManga(url, path, bookName, prgbar, txtChap, lblStatus, drdSite, selected);
+            }
+            catch (Exception ex)
+            {
+                done = ex.Message;
+            }
             
             // The label change and re-enabling of controls are queued only after DownloadManga
             // returns.
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => { 
                 
-                lblDownload.Text = "Đã tải truyện xong";
+                lblDownload.Text = done;
                 ControlEnable(true);
             }));
         }

@@ -42,28 +42,36 @@ namespace RendaNia
             Application.Current.Dispatcher.Invoke(() => { ControlEnable(false); });
             // selection stays empty until a site is picked. In that case no case matches, and the
             // controls are simply re-enabled.
-            switch (selection)
+            // A failed download is shown to the user, and the controls are re-enabled after it.
+            try
             {
-                case "news.tbs.co.jp":
-                    TBSNews tbsNews = new TBSNews();
-                    tbsNews.DownloadTBSNews(prgbar, lblDownload, txtStatus);
-                    break;
-                case "ixledor-hh":
-                    SlackMessageRepository slackReponsitory = new SlackMessageRepository();
-                    slackReponsitory.DownloadSlackMessageAsync(prgbar, lblDownload, txtStatus, fileImage);
-                    break;
-                case "asahi.com":
-                    AsahiNewsRepository asahi = new AsahiNewsRepository();
-                    asahi.DownloadAsahiNews(prgbar, lblDownload, txtStatus);
-                    break;
-                case "nhk.or.jp":
-                    NHKRepository nhk = new NHKRepository();
-                    nhk.DownloadNHKNews(prgbar, lblDownload, txtStatus);
-                    break;
-                case "matcha-jp.com":
-                    MatchaRepository news = new MatchaRepository();
-                    news.DownloadMatchaAsync(prgbar, lblDownload, txtStatus);
-                    break;
+                switch (selection)
+                {
+                    case "news.tbs.co.jp":
+                        TBSNews tbsNews = new TBSNews();
+                        tbsNews.DownloadTBSNews(prgbar, lblDownload, txtStatus);
+                        break;
+                    case "ixledor-hh":
+                        SlackMessageRepository slackReponsitory = new SlackMessageRepository();
+                        slackReponsitory.DownloadSlackMessageAsync(prgbar, lblDownload, txtStatus, fileImage).GetAwaiter().GetResult();
+                        break;
+                    case "asahi.com":
+                        AsahiNewsRepository asahi = new AsahiNewsRepository();
+                        asahi.DownloadAsahiNews(prgbar, lblDownload, txtStatus);
+                        break;
+                    case "nhk.or.jp":
+                        NHKRepository nhk = new NHKRepository();
+                        nhk.DownloadNHKNews(prgbar, lblDownload, txtStatus);
+                        break;
+                    case "matcha-jp.com":
+                        MatchaRepository news = new MatchaRepository();
+                        news.DownloadMatchaAsync(prgbar, lblDownload, txtStatus).GetAwaiter().GetResult();
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
             }
             Application.Current.Dispatcher.Invoke(() => { ControlEnable(true); });
         }

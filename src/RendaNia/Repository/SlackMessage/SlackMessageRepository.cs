@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -96,6 +97,7 @@ namespace RendaNia.Repository.SlackMessage
                 DbDataReader maxnum = db.GetDataReader(sqlmaxnum, null, CommandType.Text);
                 maxnum.Read();
                 var max = maxnum.GetString(0);
+                maxnum.Close();
                 // Paging stops when the largest stored ts has not moved since the previous pass,
                 // meaning the last request inserted nothing new.
                 if (lastts != max)
@@ -110,34 +112,36 @@ namespace RendaNia.Repository.SlackMessage
                 // is only used before the first message is stored.
                 if (max.Trim() != "0")
                 {
-                    ts = Convert.ToDouble(max.Trim());
+                    ts = Convert.ToDouble(max.Trim(), CultureInfo.InvariantCulture);
                 }
                 // inclusive=true makes the request return the message at exactly the stored ts
                 // again; the client_msg_id lookup below keeps it from being inserted twice.
-                var url = string.Format("https://slack.com/api/{3}?token={0}&channel={1}&oldest={2}&limit=1000&inclusive=true", token, chanel, ts, api);
+                var url = string.Format(CultureInfo.InvariantCulture, "https://slack.com/api/{3}?token={0}&channel={1}&oldest={2}&limit=1000&inclusive=true", token, chanel, ts, api);
                 string responsData = await JsonCommon.DoJSONGetAsync(url);
                 var res = JsonConvert.DeserializeObject<RendaNia.Model.SlackMessageModel>(responsData);
                 // Ordered by ts so rows and document paragraphs follow the channel's time order;
                 // ts is compared as a string here, which works while all values have the same
                 // digit count.
-                var messages = res.messages.OrderBy(n => n.ts).ToList();
+                // An error reply, or an empty one for a failed request, has no messages and ends
+                // the paging like an empty batch.
+                var messages = (res?.messages ?? new List<RendaNia.Model.MessageDTO>()).OrderBy(n => n.ts).ToList();
                 if (messages.Count == 0)
                 {
                     isexit = true;
                 }
                 int i = 0;
                 // Each message is checked against the table by client_msg_id; a message without
-                // one is looked up as an empty string, so once one such row exists every later one
-                // counts as already saved.
+                // one, such as a bot message, is looked up and stored under its ts instead.
                 foreach (var m in messages)
                 {
                     i++;
                     string sqlcount = @"select count(*) from tbl_slack_message where client_msg_id = @client_msg_id";
                     List<DbParameter> countparameters = new List<DbParameter>();
-                    countparameters.Add(new System.Data.SqlClient.SqlParameter("client_msg_id", m.client_msg_id ?? string.Empty));
+                    countparameters.Add(new System.Data.SqlClient.SqlParameter("client_msg_id", m.client_msg_id ?? m.ts));
                     DbDataReader countreader = db.GetDataReader(sqlcount, countparameters, CommandType.Text);
                     countreader.Read();
                     var count = countreader.GetInt32(0);
+                    countreader.Close();
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         // Integer percent of this batch, e.g. message 3 of 8 gives 300 / 8 = 37.
@@ -151,14 +155,14 @@ namespace RendaNia.Repository.SlackMessage
                         // Every known user ID found in the text is swapped for its display name,
                         // so mentions become readable; IDs not in lstUser stay as they are.
                         var text = lstUser.Aggregate(m.text, (current, value) => current.Replace(value.key, value.value));
-                        var user = lstUser.Aggregate(m.user, (current, value) => current.Replace(value.key, value.value));
+                        var user = lstUser.Aggregate(m.user ?? string.Empty, (current, value) => current.Replace(value.key, value.value));
                         string strsql = @"INSERT [dbo].[tbl_slack_message] ([client_msg_id], [team], [ts], [user], [text], [type]) VALUES (@client_msg_id, @team, @ts, @user, @text, @type)";
 
                         List<DbParameter> parameters = new List<DbParameter>();
-                        parameters.Add(new System.Data.SqlClient.SqlParameter("client_msg_id", m.client_msg_id));
+                        parameters.Add(new System.Data.SqlClient.SqlParameter("client_msg_id", m.client_msg_id ?? m.ts));
                         parameters.Add(new System.Data.SqlClient.SqlParameter("team", m.team == null ? "" : m.team));
                         parameters.Add(new System.Data.SqlClient.SqlParameter("ts", m.ts));
-                        parameters.Add(new System.Data.SqlClient.SqlParameter("user", m.user));
+                        parameters.Add(new System.Data.SqlClient.SqlParameter("user", m.user ?? string.Empty));
                         parameters.Add(new System.Data.SqlClient.SqlParameter("text", text));
                         parameters.Add(new System.Data.SqlClient.SqlParameter("type", m.type));
                         db.ExecuteNonQuery(strsql, parameters, CommandType.Text);
@@ -172,7 +176,7 @@ namespace RendaNia.Repository.SlackMessage
                         // 2019/03/20 03:41; DateTime's Kind is unspecified, so the time shown is
                         // UTC and not local.
                         DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                        dateTime = dateTime.AddSeconds(Convert.ToDouble(m.ts));
+                        dateTime = dateTime.AddSeconds(Convert.ToDouble(m.ts, CultureInfo.InvariantCulture));
                         XWPFRun user_time = user_para.CreateRun();
                         user_time.SetText(" " + dateTime.ToString("yyyy/MM/dd HH:mm"));
 
