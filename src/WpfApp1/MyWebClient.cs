@@ -6,8 +6,7 @@ namespace WpfApp1
     public class MyWebClient : WebClient
     {
         /// <summary>
-        /// Remembers the final URI after redirects. Any error is swallowed and returns null, so
-        /// failures show up in the caller, not here.
+        /// Remembers the final URI after redirects. An error is passed on to the caller as it is.
         /// </summary>
         protected override WebResponse GetWebResponse(WebRequest request)
         {
@@ -19,6 +18,7 @@ namespace WpfApp1
             }
             catch (Exception)
             {
+                throw;
             }
             return response;
         }

@@ -48,9 +48,8 @@ namespace WpfApp1.NhatTruyen
                 var matches = rex.Matches(content);
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    // The same formula as the NHK download: the last entry gives 100, and one
-                    // entry divides by zero.
-                    var value = ((i) * 100) / (entries.Count - 1);
+                    // The same formula as the NHK download: the last entry gives 100.
+                    var value = ((i + 1) * 100) / entries.Count;
                     prgbar.Value = value;
                     txtChap.Text = "Downloading " + entries[i].title;
                     txtStatus.AppendText(entries[i].link + "\n");

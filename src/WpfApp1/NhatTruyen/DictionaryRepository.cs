@@ -61,9 +61,9 @@ namespace WpfApp1.NhatTruyen
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
 
-                    // Percentage of the list reached, from 0 at the first word to 100 at the last.
-                    // For example, 201 words with i = 100 gives 100 * 100 / 200 = 50.
-                    int a = i * 100 / (wordcount - 1);
+                    // Percentage of the list reached, 100 at the last word. For example, 200
+                    // words with i = 99 gives 100 * 100 / 200 = 50.
+                    int a = (i + 1) * 100 / lst.Count;
 
                     prgbar.Value = a;
 
@@ -123,7 +123,7 @@ namespace WpfApp1.NhatTruyen
 
                         // Only the first label/meaning pair is kept, so later senses of the entry
                         // are not stored.
-                        pattern = "<label.*data-type=\"\\d+\">(?<dtype>.+?)<\\/label>.*<span class=\"nvmn-meaning\">(?<mean>.+?)<\\/span>";
+                        pattern = "<label.*?data-type=\"\\d+\">(?<dtype>.+?)<\\/label>.*?<span class=\"nvmn-meaning\">(?<mean>.+?)<\\/span>";
                         regex = new Regex(pattern,
                         RegexOptions.IgnoreCase);
                         matches = regex.Matches(mresp.Content);
@@ -201,7 +201,7 @@ namespace WpfApp1.NhatTruyen
                         }
                     }
                 }
-                else
+                else if (isCreate)
                 {
                     // A word with no match gets a row holding only the word. Its meaning stays
                     // NULL, which is the state DownloadFromJdictAsync and DownloadFromMazii select
@@ -238,6 +238,7 @@ namespace WpfApp1.NhatTruyen
             System.Data.Common.DbDataReader countreader = db.GetDataReader(strcount, null, CommandType.Text);
             countreader.Read();
             int count = countreader.GetInt32(0);
+            countreader.Close();
             // The Sino-Vietnamese part comes from kanji1, the column filled by CachDocKanji, not
             // from the kanji column filled during download.
             string strsql = @"select word, type,cachdoc,kanji1,nghia from dictionary  where nghia <> '' and nghia is not null";
@@ -278,7 +279,7 @@ namespace WpfApp1.NhatTruyen
 
                             // The divisor comes from the separate count query above, which uses
                             // the same filter as the row query.
-                            int a = i * 100 / (count - 1);
+                            int a = i * 100 / count;
 
                             prgbar.Value = a;
 
@@ -291,6 +292,7 @@ namespace WpfApp1.NhatTruyen
                     reader.NextResult();
                 }
             }
+            reader.Close();
 
             MessageBox.Show("Create file success");
         }
@@ -306,6 +308,7 @@ namespace WpfApp1.NhatTruyen
             System.Data.Common.DbDataReader countreader = db.GetDataReader(strcount, null, CommandType.Text);
             countreader.Read();
             wordcount = countreader.GetInt32(0);
+            countreader.Close();
             List<DictionaryModel> lst = new List<DictionaryModel>();
             string strsql = @"select word_id, word, nghia from dictionary where word_id is not null and nghia = '' and id>35745";
             System.Data.Common.DbDataReader reader = db.GetDataReader(strsql, null, CommandType.Text);
@@ -325,7 +328,7 @@ namespace WpfApp1.NhatTruyen
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
 
-                            int a = i * 100 / (wordcount - 1);
+                            int a = i * 100 / wordcount;
 
                             prgbar.Value = a;
 
@@ -337,6 +340,7 @@ namespace WpfApp1.NhatTruyen
                 }
                 reader.NextResult();
             }
+            reader.Close();
 
 
             return lst;
@@ -354,6 +358,7 @@ namespace WpfApp1.NhatTruyen
             System.Data.Common.DbDataReader countreader = db.GetDataReader(sqlcount, null, CommandType.Text);
             countreader.Read();
             wordcount = countreader.GetInt32(0);
+            countreader.Close();
             List<DictionaryModel> wordids = new List<DictionaryModel>();
             string sql = @"select word_id, word,id, nghia from dictionary where nghia is null and id> 123592";
             System.Data.Common.DbDataReader reader = db.GetDataReader(sql, null, CommandType.Text);
@@ -373,7 +378,7 @@ namespace WpfApp1.NhatTruyen
                         var id = reader.GetInt64(2);
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
-                            int a = i * 100 / (wordcount - 1);
+                            int a = i * 100 / wordcount;
 
                             prgbar.Value = a;
 
@@ -403,6 +408,7 @@ namespace WpfApp1.NhatTruyen
                 reader.NextResult();
 
             }
+            reader.Close();
         }
 
         /// <summary>
@@ -417,6 +423,7 @@ namespace WpfApp1.NhatTruyen
             System.Data.Common.DbDataReader countreader = db.GetDataReader(sqlcount, null, CommandType.Text);
             countreader.Read();
             wordcount = countreader.GetInt32(0);
+            countreader.Close();
             List<DictionaryModel> wordids = new List<DictionaryModel>();
             string sql = @"select word_id, word,id, nghia from dictionary where nghia is null";
             System.Data.Common.DbDataReader reader = db.GetDataReader(sql, null, CommandType.Text);
@@ -434,7 +441,7 @@ namespace WpfApp1.NhatTruyen
                         var id = reader.GetInt64(2);
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
-                            int a = i * 100 / (wordcount - 1);
+                            int a = i * 100 / wordcount;
 
                             prgbar.Value = a;
 
@@ -474,6 +481,7 @@ namespace WpfApp1.NhatTruyen
                 reader.NextResult();
 
             }
+            reader.Close();
         }
 
         /// <summary>
@@ -488,6 +496,7 @@ namespace WpfApp1.NhatTruyen
             System.Data.Common.DbDataReader countreader = db.GetDataReader(sqlcount, null, CommandType.Text);
             countreader.Read();
             wordcount = countreader.GetInt32(0);
+            countreader.Close();
             List<DictionaryModel> wordids = new List<DictionaryModel>();
             string sql = @"select word, id from dictionary";
             System.Data.Common.DbDataReader reader = db.GetDataReader(sql, null, CommandType.Text);
@@ -508,7 +517,7 @@ namespace WpfApp1.NhatTruyen
                         var id = reader.GetInt64(1);
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
-                            int a = i * 100 / (wordcount - 1);
+                            int a = i * 100 / wordcount;
 
                             prgbar.Value = a;
 
@@ -563,6 +572,7 @@ namespace WpfApp1.NhatTruyen
                 reader.NextResult();
 
             }
+            reader.Close();
         }
 
 

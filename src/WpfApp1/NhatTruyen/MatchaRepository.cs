@@ -60,9 +60,9 @@ namespace WpfApp1.NhatTruyen
                                 case "p":
                                     XWPFParagraph pnoidung = doc.CreateParagraph();
                                     XWPFRun nd = pnoidung.CreateRun();
-                                    // InnerHtml is written as is, so any inline tags stay in the
-                                    // text.
-                                    nd.SetText(node.InnerHtml);
+                                    // Only the text is written: inline tags are dropped and
+                                    // entities decoded.
+                                    nd.SetText(HtmlEntity.DeEntitize(node.InnerText));
                                     nd.FontSize = 14;
                                     if (node.Name == "h2")
                                         nd.IsBold = true;
@@ -88,10 +88,11 @@ namespace WpfApp1.NhatTruyen
                                                 var uri = new Uri(urlimg);
                                                 var filename = Path.GetFileName(uri.LocalPath);
                                                 byte[] bytes = client.DownloadData(uri);
-                                                // Every image is added as PNG at a fixed 414x276
-                                                // point size, whatever its real format or
-                                                // proportions.
-                                                r2.AddPicture(new MemoryStream(bytes), (int)NPOI.XWPF.UserModel.PictureType.PNG, "image1", Units.ToEMU(414), Units.ToEMU(276));
+                                                // Every image is added at a fixed 414x276 point
+                                                // size, whatever its proportions, as PNG or else
+                                                // JPEG by its file name.
+                                                var type = filename.EndsWith(".png", StringComparison.OrdinalIgnoreCase) ? PictureType.PNG : PictureType.JPEG;
+                                                r2.AddPicture(new MemoryStream(bytes), (int)type, "image1", Units.ToEMU(414), Units.ToEMU(276));
                                             }
                                         }
                                             
@@ -108,6 +109,7 @@ namespace WpfApp1.NhatTruyen
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return;
             }
             string path = ConfigurationManager.AppSettings.Get("news_path");
             // news_path comes from app settings; if it is missing the file goes to

@@ -55,9 +55,9 @@ namespace WpfApp1.NhatTruyen
                 var matches = rex.Matches(content);
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    // Percent where the last entry reaches 100, e.g. entry 4 of 9 gives 400 / 8 =
-                    // 50; a feed with only one entry divides by zero.
-                    var value = ((i) * 100) / (entries.Count - 1);
+                    // Percent where the last entry reaches 100, e.g. entry 4 of 8 gives 400 / 8 =
+                    // 50.
+                    var value = ((i + 1) * 100) / entries.Count;
                     prgbar.Value = value;
                     txtChap.Text = "Downloading " + entries[i].title;
                     txtStatus.AppendText(entries[i].link + "\n");
@@ -70,10 +70,8 @@ namespace WpfApp1.NhatTruyen
                     title.SetText(entries[i].title);
                     title.IsBold = true;
                     title.FontSize = 20;
-                    // This is a character class, not a literal string: it matches runs of
-                    // characters other than <, b, r, space, / and >, so text is split at any of
-                    // them, and not only at line breaks.
-                    var pattern2 = "[^<br \\/><br \\/>]+";
+                    // Each run of text between <br /> line breaks becomes one paragraph.
+                    var pattern2 = "(?s)(?<=^|<br \\/>)(?:(?!<br \\/>).)+";
                     var rex2 = new Regex(pattern2, RegexOptions.IgnoreCase);
                     var matches2 = rex2.Matches(matches[0].Groups["body"].Value);
                     foreach (var article in matches2)
