@@ -1,5 +1,6 @@
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Threading.Tasks;
 using RaltaVia.Common;
 using WpfApp1;
@@ -13,11 +14,15 @@ namespace RendaNia.Tests
         [Fact]
         public async Task DoJSONGetAsyncReturnsTheBodyOnlyOnSuccess()
         {
+            string url;
             using (var server = new LocalServer(c => LocalServer.Reply(c, c.Request.Url.AbsolutePath == "/ok" ? 200 : 500, "{\"a\":1}")))
             {
                 Assert.Equal("{\"a\":1}", await JsonCommon.DoJSONGetAsync(server.Url + "ok"));
                 Assert.Equal(string.Empty, await JsonCommon.DoJSONGetAsync(server.Url + "fail"));
+                url = server.Url;
             }
+            // A refused request fails with the client's own error, not one wrapped by a blocking wait.
+            await Assert.ThrowsAsync<HttpRequestException>(() => JsonCommon.DoJSONGetAsync(url));
         }
 
         [Fact]

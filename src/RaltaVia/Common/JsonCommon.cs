@@ -42,13 +42,16 @@ namespace RaltaVia.Common
                 X509Certificate certificate, X509Chain chain,
                 SslPolicyErrors sslPolicyErrors)
                 => sslPolicyErrors == SslPolicyErrors.None);
-            var aResponse = await aClient.PostAsync(theUri, content);
-            System.Console.WriteLine("abc");
-            return new ResponsDataModel
+            using (aClient)
+            using (var aResponse = await aClient.PostAsync(theUri, content))
             {
-                ResponsStatusCode = aResponse.StatusCode,
-                ResponsContent = await aResponse.Content.ReadAsStringAsync()
-            };
+                System.Console.WriteLine("abc");
+                return new ResponsDataModel
+                {
+                    ResponsStatusCode = aResponse.StatusCode,
+                    ResponsContent = await aResponse.Content.ReadAsStringAsync()
+                };
+            }
         }
 
         /// <summary>
@@ -72,12 +75,15 @@ namespace RaltaVia.Common
                 X509Certificate certificate, X509Chain chain,
                 SslPolicyErrors sslPolicyErrors)
                 => sslPolicyErrors == SslPolicyErrors.None);
-            var aResponse = await aClient.PostAsync(theUri, content);
-            return new ResponsDataModel
+            using (aClient)
+            using (var aResponse = await aClient.PostAsync(theUri, content))
             {
-                ResponsStatusCode = aResponse.StatusCode,
-                ResponsContent = await aResponse.Content.ReadAsStringAsync()
-            };
+                return new ResponsDataModel
+                {
+                    ResponsStatusCode = aResponse.StatusCode,
+                    ResponsContent = await aResponse.Content.ReadAsStringAsync()
+                };
+            }
         }
 
         /// <summary>
@@ -143,16 +149,16 @@ namespace RaltaVia.Common
                 // ContentLength must be set before GetRequestStream is called, and it must equal
                 // the number of bytes written.
                 req.ContentLength = bytes.Length;
-                Stream os = req.GetRequestStream();
-                os.Write(bytes, 0, bytes.Length); //Push it out there
-                os.Close();
-                WebResponse resp = req.GetResponse();
+                using (Stream os = req.GetRequestStream())
+                {
+                    os.Write(bytes, 0, bytes.Length); //Push it out there
+                }
+                using (WebResponse resp = req.GetResponse())
                 using (Stream stream = resp.GetResponseStream())
                 {
                     StreamReader sr = new StreamReader(stream);
                     respContent = sr.ReadToEnd();
                 }
-                resp.Close();
             }
             catch (Exception ex)
             {
@@ -175,12 +181,15 @@ namespace RaltaVia.Common
                  X509Certificate certificate, X509Chain chain,
                  SslPolicyErrors sslPolicyErrors)
                  => sslPolicyErrors == SslPolicyErrors.None);
-            var aResponse = await aClient.GetAsync(theUri);
-            return new ResponsDataModel
+            using (aClient)
+            using (var aResponse = await aClient.GetAsync(theUri))
             {
-                ResponsStatusCode = aResponse.StatusCode,
-                ResponsContent = await aResponse.Content.ReadAsStringAsync()
-            };
+                return new ResponsDataModel
+                {
+                    ResponsStatusCode = aResponse.StatusCode,
+                    ResponsContent = await aResponse.Content.ReadAsStringAsync()
+                };
+            }
         }
 
         /// <summary>
@@ -191,7 +200,7 @@ namespace RaltaVia.Common
             var json = string.Empty;
             using (var client = new HttpClient())
             {
-                using (var response = client.GetAsync(url).Result)
+                using (var response = await client.GetAsync(url))
                 {
                     if (response.IsSuccessStatusCode)
                     {
