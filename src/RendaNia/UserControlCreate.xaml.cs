@@ -35,11 +35,11 @@ namespace RendaNia
             // A URL and a save path are required. The book name may be empty.
             if (!String.IsNullOrEmpty(url)&&!string.IsNullOrEmpty(path))
             {
-                Thread thrTest = new Thread(new ThreadStart(DownloadManga));
+                Thread thread = new Thread(new ThreadStart(DownloadManga));
                 // As a background thread, it does not keep the process alive after the window
                 // closes.
-                thrTest.IsBackground = true;
-                thrTest.Start();
+                thread.IsBackground = true;
+                thread.Start();
             }
             else
             {

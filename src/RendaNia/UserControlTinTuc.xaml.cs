@@ -52,8 +52,8 @@ namespace RendaNia
                         tbsNews.DownloadTBSNews(prgbar, lblDownload, txtStatus);
                         break;
                     case "ixledor-hh":
-                        SlackMessageRepository slackReponsitory = new SlackMessageRepository();
-                        slackReponsitory.DownloadSlackMessageAsync(prgbar, lblDownload, txtStatus, fileImage).GetAwaiter().GetResult();
+                        SlackMessageRepository slackRepository = new SlackMessageRepository();
+                        slackRepository.DownloadSlackMessageAsync(prgbar, lblDownload, txtStatus, fileImage).GetAwaiter().GetResult();
                         break;
                     case "asahi.com":
                         AsahiNewsRepository asahi = new AsahiNewsRepository();

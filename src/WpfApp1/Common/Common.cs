@@ -22,7 +22,7 @@ namespace WpfApp1.Common
             }
         }
 
-        public static Stream DownloadImageFromUrlAsync(string url)
+        public static Stream DownloadImageFromUrl(string url)
         {
             using (WebClient client = new WebClient())
             {

@@ -124,7 +124,7 @@ namespace WpfApp1.NhatTruyen
         private string urlimg = string.Empty;
         Stream streamimg;
         private async Task DownloadImg() {
-            streamimg = Common.Common.DownloadImageFromUrlAsync(urlimg);
+            streamimg = Common.Common.DownloadImageFromUrl(urlimg);
         }
     }
 }

@@ -89,7 +89,7 @@ namespace RendaNia.Repository.SlackMessage
             while (!isexit)
             {
                 string token = "";
-                string chanel = "CCQ8TJVQD";
+                string channel = "CCQ8TJVQD";
                 string api = "channels.history";
                 double ts = 1553053277.0004;
                 string sqlmaxnum = @"select ISNULL(MAX(ts),0) maxnum from[tbl_slack_message]";
@@ -116,7 +116,7 @@ namespace RendaNia.Repository.SlackMessage
                 }
                 // inclusive=true makes the request return the message at exactly the stored ts
                 // again; the client_msg_id lookup below keeps it from being inserted twice.
-                var url = string.Format(CultureInfo.InvariantCulture, "https://slack.com/api/{3}?token={0}&channel={1}&oldest={2}&limit=1000&inclusive=true", token, chanel, ts, api);
+                var url = string.Format(CultureInfo.InvariantCulture, "https://slack.com/api/{3}?token={0}&channel={1}&oldest={2}&limit=1000&inclusive=true", token, channel, ts, api);
                 string responsData = await JsonCommon.DoJSONGetAsync(url);
                 var res = JsonConvert.DeserializeObject<RendaNia.Model.SlackMessageModel>(responsData);
                 // Ordered by ts so rows and document paragraphs follow the channel's time order;
@@ -145,8 +145,8 @@ namespace RendaNia.Repository.SlackMessage
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         // Integer percent of this batch, e.g. message 3 of 8 gives 300 / 8 = 37.
-                        int procecss = i * 100 / messages.Count;
-                        prgbar.Value = procecss;
+                        int percent = i * 100 / messages.Count;
+                        prgbar.Value = percent;
                         txtStatus.AppendText(m.text + "\n");
                         txtStatus.ScrollToEnd();
                     }));
