@@ -10,16 +10,8 @@ namespace WpfApp1
         /// </summary>
         protected override WebResponse GetWebResponse(WebRequest request)
         {
-            WebResponse response = null;
-            try
-            {
-                response = base.GetWebResponse(request);
-                _responseUri = response.ResponseUri;
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            WebResponse response = base.GetWebResponse(request);
+            _responseUri = response.ResponseUri;
             return response;
         }
 

@@ -160,7 +160,7 @@ namespace RaltaVia.Common
                     respContent = sr.ReadToEnd();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -197,19 +197,17 @@ namespace RaltaVia.Common
         /// </summary>
         public static async Task<string> DoJSONGetAsync(string url)
         {
-            var json = string.Empty;
             using (var client = new HttpClient())
             {
                 using (var response = await client.GetAsync(url))
                 {
                     if (response.IsSuccessStatusCode)
                     {
-                        json = await response.Content.ReadAsStringAsync();
-                        return json;
+                        return await response.Content.ReadAsStringAsync();
                     }
                 }
             }
-            return json;
+            return string.Empty;
         }
     }
 }

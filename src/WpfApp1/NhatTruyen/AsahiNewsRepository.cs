@@ -20,8 +20,7 @@ namespace WpfApp1.NhatTruyen
             var urlnews = "http://rss.asahi.com/rss/asahi/newsheadlines.rdf";
             WebClient client = new WebClient();
             client.Encoding = Encoding.UTF8;
-            var xmlNHK = client.DownloadString(urlnews);
-            XDocument doc = XDocument.Parse(xmlNHK);
+            XDocument doc = XDocument.Parse(client.DownloadString(urlnews));
             // The Asahi feed is RDF, where items sit directly under the root and not inside
             // channel.
             var entries = (from item in doc.Root.Elements()

@@ -21,8 +21,7 @@ namespace WpfApp1.NhatTruyen
             var urlnews = "https://www.nhk.or.jp/rss/news/cat0.xml";
             WebClient client = new WebClient();
             client.Encoding = Encoding.UTF8;
-            var xmlNHK = client.DownloadString(urlnews);
-            XDocument doc = XDocument.Parse(xmlNHK);
+            XDocument doc = XDocument.Parse(client.DownloadString(urlnews));
             // RSS 2.0 keeps items inside channel, so items are taken from there; names are
             // compared by local name so namespaces are ignored.
             var channel = doc.Root.Elements().Where(i => i.Name.LocalName == "channel").ToList();
